@@ -13,6 +13,7 @@ public class CtrlTitle : MonoBehaviour
     public GameObject SoundOBJ, AdMobOBJ, EventSystem;
     public UI_RANKING UI_Ranking;
     public UI_DIALOG UI_Dialog;
+    public string ServerURL = "http://203.0.113.10/03_space/";
     //-----private-----//
     ScoreStage ClassScore;
     Ranking ClassRanking;
@@ -452,9 +453,9 @@ public class CtrlTitle : MonoBehaviour
     //<-----PHPRanking----->//
     IEnumerator DataServer()
     {
-        url[0] = "http://203.0.113.10/03_space/player_entry.php";
-        url[1] = "http://203.0.113.10/03_space/player_data.php";
-        url[2] = "http://203.0.113.10/03_space/ranking_data.php";
+        url[0] = ServerURL + "player_entry.php";
+        url[1] = ServerURL + "player_data.php";
+        url[2] = ServerURL + "ranking_data.php";
 
         Player.id = PlayerPrefs.GetString("id", "newplayer");
         form = new WWWForm();
