@@ -7,6 +7,13 @@ public class StageTests : GameTest
     static CtrlGame Game => Find("Game").GetComponent<CtrlGame>();
     static GameObject Piece(string name) => Engine.Live().First(g => g.name == name + "(Clone)");
 
+    static void StartFirstWave()
+    {
+        Start();
+        LoadStage(1);
+        Do("wait 4.5");
+    }
+
     static void TouchPiece(string name)
     {
         Find("Rabbit").transform.position = Piece(name).transform.position;
@@ -32,9 +39,7 @@ public class StageTests : GameTest
     [Fact]
     public void A_cleared_wave_sends_its_pieces_back_to_the_pool_and_ends_the_power()
     {
-        Start();
-        LoadStage(1);
-        Do("wait 4.5");
+        StartFirstWave();
         var pieces = Engine.Live().Where(g => g.GetComponent<ItemObject>() != null).ToList();
         Assert.Equal(9, pieces.Count);
         TouchPiece("Power");
@@ -54,9 +59,7 @@ public class StageTests : GameTest
     [Fact]
     public void Magnet_and_boost_end_at_their_time()
     {
-        Start();
-        LoadStage(1);
-        Do("wait 4.5");
+        StartFirstWave();
         TouchPiece("Magnet");
         TouchPiece("Boost");
         Assert.True(CtrlGame.flagmagnet);
@@ -74,9 +77,7 @@ public class StageTests : GameTest
     [Fact]
     public void A_dummy_scatters_the_lost_carrots_from_the_rabbit()
     {
-        Start();
-        LoadStage(1);
-        Do("wait 4.5");
+        StartFirstWave();
         CtrlGame.PlayCount = 2;
         TouchPiece("Dummy");
         var scattered = Engine.Live().Where(g => g.layer == 12 && g.GetComponent<ItemObject>() != null).ToList();
