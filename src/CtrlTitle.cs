@@ -215,6 +215,7 @@ public class CtrlTitle : MonoBehaviour
     {
         TouchStatus.flag_flick = false;
         TouchStatus.firstX = Input.mousePosition.x;
+        TouchStatus.moveX = 0.0f;
         TouchStatus.time_flick = Time.time;
     }
 
@@ -474,6 +475,7 @@ public class CtrlTitle : MonoBehaviour
             {
                 SystemCtrl.flag_dialog = true;
                 UI_Dialog.Server.SetActive(true);
+                UI_Loading.SetActive(false);
                 yield break;
             }
         }
@@ -499,6 +501,7 @@ public class CtrlTitle : MonoBehaviour
         {
             SystemCtrl.flag_dialog = true;
             UI_Dialog.Server.SetActive(true);
+            UI_Loading.SetActive(false);
             yield break;
         }
 
@@ -519,6 +522,7 @@ public class CtrlTitle : MonoBehaviour
         {
             SystemCtrl.flag_dialog = true;
             UI_Dialog.Server.SetActive(true);
+            UI_Loading.SetActive(false);
             yield break;
         }
     }

@@ -58,6 +58,7 @@ public class RankingTests : GameTest
         Assert.Null(Find("UI_RankingLevel"));
         Do("tap Dialog_Server_Ok");
         Assert.Null(Find("DialogServer"));
+        Assert.Null(Find("UI_Loading"));
     }
 
     [Fact]

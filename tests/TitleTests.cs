@@ -54,6 +54,11 @@ public class TitleTests : GameTest
         Assert.Equal("howto_ja_4", Sprite("Page"));
         Do("flick -300 0", "flick -300 0");
         Assert.Equal("howto_ja_2", Sprite("Page"));
+        Engine.Touch(TouchPhase.Began, new Vector2(0, 0));// a tap that does not move
+        Engine.Frame();
+        Engine.Touch(TouchPhase.Ended, new Vector2(0, 0));
+        Engine.Frame();
+        Assert.Equal("howto_ja_2", Sprite("Page"));
         Do("flick -50 0");
         Assert.Equal("howto_ja_2", Sprite("Page"));
         Do("tap Button_HowToPlayBack");
