@@ -25,7 +25,7 @@ public class CtrlSound : MonoBehaviour
     private void Awake()
     {
         bgm = GetComponent<AudioSource>();
-        source = GetComponent<AudioSource>();
+        source = gameObject.AddComponent<AudioSource>();
     }
  
     public void Title()
@@ -107,20 +107,20 @@ public class CtrlSound : MonoBehaviour
     {
         for (var vol = volume; vol > 0; vol--)
         {
-            source.volume =(float)vol /(float)volume;
+            bgm.volume =(float)vol /(float)volume;
             yield return null;
         }
-        source.volume = 0;
+        bgm.volume = 0;
     }
 
     public IEnumerator BgmFeadIn(int volume)
     {
         for (var vol = 0; vol < volume; vol++)
         {
-            source.volume = (float)vol / (float)volume;
+            bgm.volume = (float)vol / (float)volume;
             yield return null;
         }
-        source.volume = 1;
+        bgm.volume = 1;
     }
 
 }
