@@ -72,7 +72,7 @@ public class CtrlGame : MonoBehaviour
         else if (StageLevel == 2) { ClassSound.Stage2(); }
         else { ClassSound.Stage3(); }
         ClassSound.Play();
-        StartCoroutine(ClassSound.BgmFeadIn(30));
+        StartCoroutine(ClassSound.BgmFadeIn(30));
 
         PlayCount = 0; SceneNumber = 0;
         flag_dummy = false; flagmagnet = false;
@@ -141,8 +141,8 @@ public class CtrlGame : MonoBehaviour
     void WaveCreate()
     {
         TimeStatus.wave = Time.time;
-        ClassScore.ScireView(PlayCount);
-        ClassScore.GoalScireView(WaveGoal[wave]);
+        ClassScore.ScoreView(PlayCount);
+        ClassScore.GoalScoreView(WaveGoal[wave]);
         for (int i = 0; i < WaveGoal[wave]; i++) { ItemCreate(ITEM_CARROT); }
         for (int id = ITEM_POWER; id <= ITEM_DUMMY; id++) { ItemCreate(id); }
         ItemCreate(ITEM_BLOCK);

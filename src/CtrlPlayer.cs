@@ -50,7 +50,7 @@ public class CtrlPlayer : MonoBehaviour
         {
             ClassSound.Item();
             CtrlGame.PlayCount = CtrlGame.PlayCount + 1;
-            ClassScore.ScireView(CtrlGame.PlayCount);
+            ClassScore.ScoreView(CtrlGame.PlayCount);
             animator.SetTrigger("GetItem");
             hit.transform.root.gameObject.SetActive(false);
             Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Carrot"), LayerMask.NameToLayer("Block"), false);     
@@ -96,7 +96,7 @@ public class CtrlPlayer : MonoBehaviour
                 num = CtrlGame.PlayCount;
             }
             CtrlGame.PlayCount = CtrlGame.PlayCount - num;
-            ClassScore.ScireView(CtrlGame.PlayCount);
+            ClassScore.ScoreView(CtrlGame.PlayCount);
             hit.transform.root.gameObject.SetActive(false);
             CtrlGame.flag_dummy = true;
             ClassGame.Carrotcreate(num);

@@ -16,7 +16,7 @@ public class CtrlScore : MonoBehaviour
         ClassScore = ScoreObject.GetComponent<CtrlNumber>();
         ClassGoalScore = GoalScoreObject.GetComponent<CtrlNumber>();
     }
-    public void ScireView(int score)
+    public void ScoreView(int score)
     {
         if (score < 10)
         {
@@ -31,7 +31,7 @@ public class CtrlScore : MonoBehaviour
             ImageScore(99, 2);
         }
     }
-    public void GoalScireView(int score)
+    public void GoalScoreView(int score)
     {
         if (score < 10)
         {

@@ -103,7 +103,7 @@ public class CtrlSound : MonoBehaviour
         source.PlayOneShot(record);
     }
 
-    public IEnumerator BgmFeadOut(int volume)
+    public IEnumerator BgmFadeOut(int volume)
     {
         for (var vol = volume; vol > 0; vol--)
         {
@@ -113,7 +113,7 @@ public class CtrlSound : MonoBehaviour
         bgm.volume = 0;
     }
 
-    public IEnumerator BgmFeadIn(int volume)
+    public IEnumerator BgmFadeIn(int volume)
     {
         for (var vol = 0; vol < volume; vol++)
         {

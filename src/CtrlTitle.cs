@@ -359,7 +359,7 @@ public class CtrlTitle : MonoBehaviour
     void LevelCtrl(int level)
     {
         ClassSound.Tap();
-        StartCoroutine(ClassSound.BgmFeadOut(30));
+        StartCoroutine(ClassSound.BgmFadeOut(30));
         EventSystem.SetActive(false);
         CtrlGame.StageLevel = level;
         TimeFade = Time.time;
