@@ -600,14 +600,14 @@ public class CtrlTitle : MonoBehaviour
             {
                 BB_SIZE = System.Math.Abs(UISIZE.x - UI_WIDTH) / 2;
 
-                float buff13 = UI_WIDTH / 2 + BB_SIZE / 2;
-                backobj = Instantiate(backpanel, new Vector2(buff13+5, 0), Quaternion.identity) as GameObject;
-                rt = backobj.GetComponent(typeof(RectTransform)) as RectTransform;
+                float barX = UI_WIDTH / 2 + BB_SIZE / 2;
+                backobj = Instantiate(backpanel, new Vector2(barX+5, 0), Quaternion.identity);
+                rt = backobj.GetComponent<RectTransform>();
                 rt.transform.SetParent(UI_Main.transform, false);
                 rt.sizeDelta = new Vector2(BB_SIZE + 10f, UI_HEIGHT + 10f);
 
-                backobj = Instantiate(backpanel, new Vector2(-buff13-5, 0), Quaternion.identity) as GameObject;
-                rt = backobj.GetComponent(typeof(RectTransform)) as RectTransform;
+                backobj = Instantiate(backpanel, new Vector2(-barX-5, 0), Quaternion.identity);
+                rt = backobj.GetComponent<RectTransform>();
                 rt.transform.SetParent(UI_Main.transform, false);
                 rt.sizeDelta = new Vector2(BB_SIZE + 10f, UI_HEIGHT + 10f);
 
@@ -617,14 +617,14 @@ public class CtrlTitle : MonoBehaviour
             {
                 BB_SIZE = System.Math.Abs(UISIZE.y - UI_HEIGHT) / 2;
 
-                float buff23 = UI_HEIGHT / 2 + BB_SIZE / 2;
-                backobj = Instantiate(backpanel, new Vector2(0, buff23+5), Quaternion.identity) as GameObject;
-                rt = backobj.GetComponent(typeof(RectTransform)) as RectTransform;
+                float barY = UI_HEIGHT / 2 + BB_SIZE / 2;
+                backobj = Instantiate(backpanel, new Vector2(0, barY+5), Quaternion.identity);
+                rt = backobj.GetComponent<RectTransform>();
                 rt.transform.SetParent(UI_Main.transform, false);
                 rt.sizeDelta = new Vector2(UI_WIDTH + 10f, BB_SIZE + 10f);
 
-                backobj = Instantiate(backpanel, new Vector2(0, -buff23 - 5), Quaternion.identity) as GameObject;
-                rt = backobj.GetComponent(typeof(RectTransform)) as RectTransform;
+                backobj = Instantiate(backpanel, new Vector2(0, -barY - 5), Quaternion.identity);
+                rt = backobj.GetComponent<RectTransform>();
                 rt.transform.SetParent(UI_Main.transform, false);
                 rt.sizeDelta = new Vector2(UI_WIDTH + 10f, BB_SIZE + 10f);
 

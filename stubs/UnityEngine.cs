@@ -56,7 +56,6 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new() { var c = new T(); Attach(c); return c; }
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public bool CompareTag(string t) => tag == t;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -74,7 +73,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public bool CompareTag(string t) => gameObject.CompareTag(t);
         internal virtual Component Copy() => (Component)MemberwiseClone();
     }
