@@ -13,12 +13,10 @@ public abstract class ItemObjectPool<T> : MonoBehaviour
 	static GameObject[] ITEM = new GameObject[10];
 
 	// オブジェクトプール本体
-	static readonly Stack<T>[] mObjPool = new Stack<T>[10];
-
 	/// <summary>
 	/// One stack per item number 0-9, held statically for each T.
 	/// </summary>
-	static Stack<T> objPool_seed;
+	static readonly Stack<T>[] mObjPool = new Stack<T>[10];
 
 	// オブジェクトなどの初期化処理を記述する
 	public abstract void Init();
@@ -31,8 +29,7 @@ public abstract class ItemObjectPool<T> : MonoBehaviour
 	{
 		// Replaces this number's stack, so pieces already pooled under it are no longer tracked.
 		// Call this for a number before Create or Pool use it.
-		objPool_seed = new Stack<T>();
-		mObjPool[number] = objPool_seed;
+		mObjPool[number] = new Stack<T>();
 		ITEM[number] = origin;
 	}
 
@@ -57,9 +54,7 @@ public abstract class ItemObjectPool<T> : MonoBehaviour
 	// スタックから1つ取ってくる
 	private static T Pop(int number)
 	{
-		T item = mObjPool[number].Pop();
-
-		return item;
+		return mObjPool[number].Pop();
 	}
 
 	// 使い終わったら呼び出してスタックに入れる
