@@ -107,7 +107,7 @@ public class CtrlSound : MonoBehaviour
     {
         for (var vol = volume; vol > 0; vol--)
         {
-            bgm.volume =(float)vol /(float)volume;
+            bgm.volume =(float)vol / volume;
             yield return null;
         }
         bgm.volume = 0;
@@ -117,7 +117,7 @@ public class CtrlSound : MonoBehaviour
     {
         for (var vol = 0; vol < volume; vol++)
         {
-            bgm.volume = (float)vol / (float)volume;
+            bgm.volume = (float)vol / volume;
             yield return null;
         }
         bgm.volume = 1;

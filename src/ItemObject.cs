@@ -37,7 +37,7 @@ public class ItemObject : ItemObjectPool<ItemObject>
 			gameObject.layer = 12;
 			timedummy = Time.time + 1.0f;
 		}
-        else if (objectID == 7 || objectID == 8)
+        else if (objectID == CtrlGame.ITEM_BLOCK || objectID == CtrlGame.ITEM_BLOCK2)
         {
 			transform.position = new Vector3(CtrlGame.objx, CtrlGame.objy, CtrlGame.objz);
 			rb.constraints = RigidbodyConstraints.FreezeAll;
@@ -84,12 +84,12 @@ public class ItemObject : ItemObjectPool<ItemObject>
 			{
 				// Once the dummy time has passed, the piece becomes ID 0. From then on the magnet
 				// triggers act on it and it pools under 0.
-				objectID = 0;
+				objectID = CtrlGame.ITEM_CARROT;
 				gameObject.layer = 10;
 				gameObject.transform.GetChild(0).gameObject.layer = 10;
 			}
 		}
-        if (objectID == 7 || objectID == 8)
+        if (objectID == CtrlGame.ITEM_BLOCK || objectID == CtrlGame.ITEM_BLOCK2)
         {
 			if (CtrlPlayer.rb.mass != 1.0f)
 			{
@@ -223,7 +223,7 @@ public class ItemObject : ItemObjectPool<ItemObject>
 	// 接触処理
 	void OnTriggerEnter(Collider other)
 	{
-		if (objectID == 0)
+		if (objectID == CtrlGame.ITEM_CARROT)
 		{
 			if (other.CompareTag("Magnet"))
 			{
@@ -238,7 +238,7 @@ public class ItemObject : ItemObjectPool<ItemObject>
 	// 接触中処理
 	void OnTriggerStay(Collider other)
 	{
-		if (objectID == 0)
+		if (objectID == CtrlGame.ITEM_CARROT)
 		{
 			if (other.CompareTag("Magnet"))
 			{
@@ -252,7 +252,7 @@ public class ItemObject : ItemObjectPool<ItemObject>
 	// 接触終了時処理
 	void OnTriggerExit(Collider other)
 	{
-		if (objectID == 0)
+		if (objectID == CtrlGame.ITEM_CARROT)
 		{
 			if (other.CompareTag("Magnet"))
 			{
