@@ -8,7 +8,7 @@ public class FadeGameOutGame : MonoBehaviour
     public GameObject face;
     public Sprite[] faceimage;
     Image frame;
-    private float TimeTitle, alfa, size = 8f;
+    private float TimeLoad, alfa, size = 8f;
     private bool flag;
 
     void Start()
@@ -34,10 +34,10 @@ public class FadeGameOutGame : MonoBehaviour
         {
             if (!flag)
             {
-                TimeTitle = Time.time + 1f;
+                TimeLoad = Time.time + 1f;
                 flag = true;
             }
-            else if (TimeTitle < Time.time)
+            else if (TimeLoad < Time.time)
             {
                     CtrlGame.TimeInGame = Time.time;
                 if (CtrlGame.StageLevel == 1)

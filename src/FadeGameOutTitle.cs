@@ -8,7 +8,7 @@ public class FadeGameOutTitle : MonoBehaviour
     public GameObject face;
     public Sprite[] faceimage;
     Image frame;
-    private float TimeTitle, alfa, size = 8f;
+    private float TimeLoad, alfa, size = 8f;
     private bool flag;
 
     void Start()
@@ -32,8 +32,8 @@ public class FadeGameOutTitle : MonoBehaviour
         }
         else
         {
-            if (!flag) { TimeTitle = Time.time + 1f; flag = true; }
-            else if (TimeTitle < Time.time) { SceneManager.LoadScene("Title"); }
+            if (!flag) { TimeLoad = Time.time + 1f; flag = true; }
+            else if (TimeLoad < Time.time) { SceneManager.LoadScene("Title"); }
         }
     }
 }
