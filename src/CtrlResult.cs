@@ -60,19 +60,19 @@ public class CtrlResult : MonoBehaviour
 
         if (score < 1000)
         {
-            ImageTime2(score, 3);
+            ImageResultTime(score, 3);
         }
         else if (score < 10000)
         {
-            ImageTime2(score, 4);
+            ImageResultTime(score, 4);
         }
         else if (score < 100000)
         {
-            ImageTime2(score, 5);
+            ImageResultTime(score, 5);
         }
         else
         {
-            ImageTime2(99999, 5);
+            ImageResultTime(99999, 5);
         }
     }
     private void ImageTime(int score, int num)
@@ -90,7 +90,7 @@ public class CtrlResult : MonoBehaviour
             }
         }
     }
-    private void ImageTime2(int score, int num)
+    private void ImageResultTime(int score, int num)
     {
         for (int i = 0; i < num; i++)
         {
